@@ -22,9 +22,7 @@ public class womanCryingPosChanger : MonoBehaviour {
 
 		if (playerPos.x > 3) {
 			pos.z = 13.6f;
-			// Uses the fixed 0.35 rather than secondaryVolume, so this matches the lerp end only
-			// at the default value.
-			sound.volume = defVolume * 0.35f;
+			sound.volume = secondaryVolume;
 		}
 		else if(playerPos.x > 1.5f) {
 			// At x 2.25 the fraction is 0.5, giving z 3.79.
