@@ -217,6 +217,8 @@ public static class Program
 		lisa.flare2 = lisa.hallwayLamp.gameObject.AddComponent<LensFlare>();
 		GameObject crying = Make("Crying", lisaObject.transform, 0, 1, 0);
 		lisa.crying = Sounds(crying, crying.AddComponent<AudioSource>(), "crying");
+		lisa.crying.fadeIn = true;
+		lisa.crying.fadeInTime = 2;
 		lisa.hallwayLampLightbulb = Bulb("HallwayBulb", lisa.hallwayLamp.transform);
 		lisa.lampTransform = Bulb("LampShade", lisa.lamp.transform);
 		lisa.secondLightTransform = Bulb("SecondBulb", lisa.light2.transform);

@@ -80,7 +80,7 @@ namespace UnityEngine
 		{
 			foreach (MonoBehaviour behaviour in Behaviours())
 			{
-				if (behaviour.enabled && behaviour.gameObject.active)
+				if (behaviour.enabled && behaviour.started && behaviour.gameObject.active)
 				{
 					behaviour.Call(method);
 				}
