@@ -30,14 +30,8 @@ public class DirectorTests : SceneTest
 	{
 		Begin();
 		Press(KeyCode.Escape);
-		Assert.True(director.canvas.enabled);
-		Assert.True(director.eventSystem.activeSelf);
-		Assert.Equal(0, Time.timeScale);
-		Assert.False(director.fpsControl.canMouseLook);
-		Assert.Equal(CursorLockMode.None, Cursor.lockState);
-		Assert.True(Cursor.visible);
+		AssertPaused(true);
 		Assert.Single(Heard("♪ PauseSound: pause"));
-		Assert.Equal(1, Weight("Paused"));
 		Wait(0.2f);
 		Assert.InRange(director.menuBG.color.a, 0.3f, 0.7f);
 		Wait(0.4f);
@@ -56,14 +50,19 @@ public class DirectorTests : SceneTest
 
 	static void AssertRunning()
 	{
-		Assert.False(director.canvas.enabled);
-		Assert.False(director.eventSystem.activeSelf);
-		Assert.Equal(1, Time.timeScale);
-		Assert.True(director.fpsControl.canMouseLook);
-		Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
-		Assert.False(Cursor.visible);
-		Assert.Equal(1, Weight("Play"));
+		AssertPaused(false);
 		Assert.Equal(0, director.menuBG.color.a);
+	}
+
+	static void AssertPaused(bool paused)
+	{
+		Assert.Equal(paused, director.canvas.enabled);
+		Assert.Equal(paused, director.eventSystem.activeSelf);
+		Assert.Equal(paused ? 0 : 1, Time.timeScale);
+		Assert.Equal(!paused, director.fpsControl.canMouseLook);
+		Assert.Equal(paused ? CursorLockMode.None : CursorLockMode.Locked, Cursor.lockState);
+		Assert.Equal(paused, Cursor.visible);
+		Assert.Equal(1, Weight(paused ? "Paused" : "Play"));
 	}
 
 	[Fact]
