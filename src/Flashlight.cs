@@ -29,7 +29,9 @@ public class Flashlight : MonoBehaviour
 		if(!playerGrabbed)
 		{
 			// With no hit, hit keeps the last hit point, so the beam holds its previous target.
-			Physics.Raycast(cam.position, cam.forward, out hit);
+			RaycastHit newHit;
+			if(Physics.Raycast(cam.position, cam.forward, out newHit))
+				hit = newHit;
 			transform.position = followPoint.position;
 			Vector3 lookAtDir = Vector3.Normalize(hit.point - transform.position);
 			Quaternion lookAtRot = Quaternion.LookRotation(lookAtDir);

@@ -107,6 +107,10 @@ public class PlayerTests : SceneTest
 		Transform flashlight = Get<Transform>("Flashlight");
 		AssertNear(Get<Transform>("FlashlightPoint").position, flashlight.position);
 		AssertNear((new Vector3(2.3075f, 1.6f, 24.75f) - flashlight.position).normalized, flashlight.forward);
+		// Looking back, the gaze ray hits nothing and the beam holds its last target.
+		Get<Transform>("Player").eulerAngles = new Vector3(0, 200, 0);
+		Wait(1);
+		AssertNear((new Vector3(2.3075f, 1.6f, 24.75f) - flashlight.position).normalized, flashlight.forward);
 	}
 
 	[Fact]

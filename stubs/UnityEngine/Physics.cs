@@ -2,7 +2,6 @@
 // character controller walks into, and the gaze raycast.
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -75,11 +74,11 @@ namespace UnityEngine
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) => Raycast(origin, direction, out hitInfo, float.PositiveInfinity);
 
 		/// <summary>
-		/// The nearest enabled solid box along the ray; a miss leaves hitInfo as it was.
+		/// The nearest enabled solid box along the ray; a miss resets hitInfo to its default.
 		/// </summary>
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
 		{
-			Unsafe.SkipInit(out hitInfo);
+			hitInfo = default;
 			direction = direction.normalized;
 			BoxCollider nearest = null;
 			float nearestDistance = maxDistance;
