@@ -105,12 +105,13 @@ public class PlayerTests : SceneTest
 		Get<Transform>("Player").eulerAngles = new Vector3(0, 40, 0);
 		Wait(1);
 		Transform flashlight = Get<Transform>("Flashlight");
+		Vector3 wallHit = new Vector3(2.3075f, 1.6f, 24.75f);
 		AssertNear(Get<Transform>("FlashlightPoint").position, flashlight.position);
-		AssertNear((new Vector3(2.3075f, 1.6f, 24.75f) - flashlight.position).normalized, flashlight.forward);
+		AssertNear((wallHit - flashlight.position).normalized, flashlight.forward);
 		// Looking back, the gaze ray hits nothing and the beam holds its last target.
 		Get<Transform>("Player").eulerAngles = new Vector3(0, 200, 0);
 		Wait(1);
-		AssertNear((new Vector3(2.3075f, 1.6f, 24.75f) - flashlight.position).normalized, flashlight.forward);
+		AssertNear((wallHit - flashlight.position).normalized, flashlight.forward);
 	}
 
 	[Fact]
