@@ -73,7 +73,6 @@ public class Lisa : MonoBehaviour {
 	void LateUpdate()
 	{
 		Vector3 rnd = Vector3.zero;
-		float tremorIntensity = 0f;
 
 		// Alternates positive and negative offsets each frame, so the head jitters around its pose
 		// instead of drifting one way.
@@ -91,13 +90,6 @@ public class Lisa : MonoBehaviour {
 				rnd.z = Random.Range (0f, -headShakeDelta);
 			}
 
-			Vector3 lcl = headBone.localRotation.eulerAngles;
-			lcl.x = headBone.localEulerAngles.x + (rnd.x * 0.5f);
-			lcl.y = headBone.localEulerAngles.y + (rnd.y * 0.5f);
-			lcl.z = headBone.localEulerAngles.z + (rnd.z * 0.5f);
-
-			// Only this line changes the head; the lcl values above are computed and never
-			// applied.
 			headBone.localEulerAngles += rnd * 0.5f;
 		}
 	}
