@@ -55,7 +55,7 @@ public class Director : MonoBehaviour
 	public bool disablePausing;
 
 	private bool playerGrabbed;
-	private float[] numbers;
+	private float[] weights;
 
 	private Coroutine c_pause;
 
@@ -92,7 +92,7 @@ public class Director : MonoBehaviour
 
 		creditsScreen.SetFloat(_alpha, 0);
 
-		numbers = new float[3];
+		weights = new float[3];
 	}
 
 	void Start()
@@ -103,11 +103,11 @@ public class Director : MonoBehaviour
 			StartCoroutine(giveControlToPlayer(blackScreenFadeInTime));
 		}
 
-		numbers[0] = 0f;
-		numbers[1] = 1f;
-		numbers[2] = 0f;
+		weights[0] = 0f;
+		weights[1] = 1f;
+		weights[2] = 0f;
 		// Weights 0,1,0 select the play snapshot, blended over 2 seconds.
-		mixer.TransitionToSnapshots(snapshots, numbers, 2f);
+		mixer.TransitionToSnapshots(snapshots, weights, 2f);
 	}
 
 	void Update()
@@ -272,10 +272,10 @@ public class Director : MonoBehaviour
 		bgPause.clip = clipPause;
 		bgPause.Play();
 
-		numbers[0] = 0f;
-		numbers[1] = 0f;
-		numbers[2] = 1f;
-		mixer.TransitionToSnapshots(snapshots, numbers, 0f);
+		weights[0] = 0f;
+		weights[1] = 0f;
+		weights[2] = 1f;
+		mixer.TransitionToSnapshots(snapshots, weights, 0f);
 
 		float timer = menuFadeTime;
 		while(true)
@@ -310,17 +310,17 @@ public class Director : MonoBehaviour
 		bgPause.Play();
 		if(playerGrabbed)
 		{
-			numbers[0] = 1f;
-			numbers[1] = 0f;
-			numbers[2] = 0f;
+			weights[0] = 1f;
+			weights[1] = 0f;
+			weights[2] = 0f;
 		}
 		else
 		{
-			numbers[0] = 0f;
-			numbers[1] = 1f;
-			numbers[2] = 0f;
+			weights[0] = 0f;
+			weights[1] = 1f;
+			weights[2] = 0f;
 		}
-		mixer.TransitionToSnapshots(snapshots, numbers, 0f);
+		mixer.TransitionToSnapshots(snapshots, weights, 0f);
 
 		float timer = menuFadeTime;
 		while(true)

@@ -217,12 +217,12 @@ public class ExtraPlayerBehavior : MonoBehaviour
 		bgSound.clip = lisaKill;
 		bgSound.volume = 0.8f;
 		bgSound.Play();
-		float[] numbers = new float[2];
-		numbers[0] = 0f;
+		float[] weights = new float[2];
+		weights[0] = 0f;
 		// This mixer takes two weights, so its snapshots array is expected to hold two entries;
 		// index 1 is the grab mix.
-		numbers[1] = 1f;
-		mixer.TransitionToSnapshots(snapshots, numbers, 0f);
+		weights[1] = 1f;
+		mixer.TransitionToSnapshots(snapshots, weights, 0f);
 
 		// Resets any lean, since the tilt code no longer runs once isGrabbed is set.
 		camParent.localPosition = defCamParentPos;
