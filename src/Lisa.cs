@@ -35,7 +35,7 @@ public class Lisa : MonoBehaviour {
 	public AudioSource eating;
 
 	private string twitchWalk = "twitchWalk";
-	private Transform cam;
+	private Transform camParent;
 
 	private bool grabbedPlayer;
 	private float timer;
@@ -49,7 +49,7 @@ public class Lisa : MonoBehaviour {
 		body.enabled = false;
 		// Takes the parent of the main camera, so grabbing moves the whole camera rig rather than
 		// just the camera.
-		cam = Camera.main.transform.parent;
+		camParent = Camera.main.transform.parent;
 	}
 
 	void Update()
@@ -59,14 +59,14 @@ public class Lisa : MonoBehaviour {
 			// After 6.5 seconds of holding, the rig is let go once; the null check keeps fucked
 			// from running on later frames.
 			if (timer >= 6.5f) {
-				if (cam.parent != null) {
-					cam.parent = null;
+				if (camParent.parent != null) {
+					camParent.parent = null;
 					playerBehavior.fucked ();
 				}
 			}
 			// Runs every frame while held, so the view stays on the head even as the animation and
 			// shake move it.
-			cam.LookAt (headBone);
+			camParent.LookAt (headBone);
 		}
 	}
 
@@ -127,8 +127,8 @@ public class Lisa : MonoBehaviour {
 		body.enabled = true;
 		// Parenting the rig to the hand bone at zero offset makes the animation carry the player's
 		// view.
-		cam.parent = handBone;
-		cam.localPosition = Vector3.zero;
+		camParent.parent = handBone;
+		camParent.localPosition = Vector3.zero;
 		grabbedPlayer = true;
 	}
 
@@ -215,15 +215,15 @@ public class Lisa : MonoBehaviour {
 	{
 		float timer = 0;
 		float maxTime = 0.35f;
-		Vector3 camStartPos = cam.position;
-		Vector3 camLandPos = new Vector3 (cam.position.x, 0.2f, cam.position.z);
+		Vector3 camStartPos = camParent.position;
+		Vector3 camLandPos = new Vector3 (camParent.position.x, 0.2f, camParent.position.z);
 		for (;;) {
 			timer += Time.deltaTime;
 			if (timer >= maxTime) {
-				cam.position = camLandPos;
+				camParent.position = camLandPos;
 			}
 			else {
-				cam.position = Vector3.Lerp (camStartPos, camLandPos, timer / maxTime);
+				camParent.position = Vector3.Lerp (camStartPos, camLandPos, timer / maxTime);
 			}
 			yield return null;
 		}
