@@ -5,11 +5,11 @@ using UnityEngine;
 /// </summary>
 public class doorCollide : MonoBehaviour {
 	public AudioSource sound;
-	private string player = "Player";
+	private string playerTag = "Player";
 
 	void OnTriggerEnter(Collider other)
 	{
-		if (other.CompareTag (player)) {
+		if (other.CompareTag (playerTag)) {
 			sound.Play ();
 		}
 	}
